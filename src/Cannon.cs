@@ -161,6 +161,7 @@ public class Cannon : MonoBehaviour
         if (!GameManager.inst.isGameOver) {
             
             rightMove = true;
+            compasRot.rightMove = true;
             // Setting loop after Play still keeps the clip repeating until release stops it.
             pressedAudio.Play();
             pressedAudio.loop = true;
@@ -171,6 +172,7 @@ public class Cannon : MonoBehaviour
     }
     public void RightBtnReleased() {
         rightMove = false;
+        compasRot.rightMove = false;
         pressedAudio.Stop();
         pressedAudio.loop = false;
       
@@ -179,6 +181,7 @@ public class Cannon : MonoBehaviour
         if (!GameManager.inst.isGameOver) {
             
             leftMove = true;
+            compasRot.leftMove = true;
             pressedAudio.Play();
             pressedAudio.loop = true;
 
@@ -186,6 +189,7 @@ public class Cannon : MonoBehaviour
     }
     public void LefttBtnReleased() {
         leftMove = false;
+        compasRot.leftMove = false;
         pressedAudio.Stop();
         pressedAudio.loop = false;
 
