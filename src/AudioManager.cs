@@ -87,8 +87,7 @@ public class AudioManager : MonoBehaviour
 
     public void PlaySound (string name)
     {
-        // Uses the level read in Awake; SetSound does not change SoundValue. Levels of 0.2 or
-        // below play nothing.
+        // Uses the level read in Awake or last set by SetSound. Levels of 0.2 or below play nothing.
         if (SoundValue > 0.2f)
         {
             // Array.Find returns null when no name matches, and the Play call then throws.
@@ -155,6 +154,7 @@ public class AudioManager : MonoBehaviour
     }
     public void SetSound(float value)
     {
+        SoundValue = value;
         PlayerPrefs.SetFloat("Sound", value);
 
         foreach (Sound s in sounds)

@@ -10,8 +10,8 @@ public class AudioSet : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // No default is given, so an unsaved "Music" key gives volume 0.
-        val = PlayerPrefs.GetFloat("Music");
+        // An unsaved "Music" key gives 0.5, as for AudioManager.
+        val = PlayerPrefs.GetFloat("Music", 0.5f);
         adsrce.volume = val;
     }
  
