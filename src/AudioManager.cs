@@ -16,7 +16,7 @@ public class AudioManager : MonoBehaviour
 
     void Awake()
     {
-        if (audioInstance != this)
+        if (audioInstance == null)
         {
             audioInstance = this;
         }

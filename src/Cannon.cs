@@ -71,9 +71,7 @@ public class Cannon : MonoBehaviour
 
     void Update() {
         if (blueTimeStarted) {
-            // The cast truncates every frame, so a fractional remainder is dropped each frame; 200
-            // drops by about one per frame rather than per second.
-            blueTime = (int)(blueTime - Time.deltaTime);
+            blueTime = blueTime - Time.deltaTime;
             blueSeconds = blueTime;
             blueSign.SetActive(true);
             // Scales the bar width by remaining time over the 200 set in BlueAnim, so full time

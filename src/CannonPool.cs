@@ -13,12 +13,10 @@ public class CannonPool : MonoBehaviour {
     private void Awake() {
         if (instance == null) {
             instance = this;
+            InitPool();
         } else if (instance != this) {
             Destroy(gameObject);
         }
-        // Runs on the kept instance, so a duplicate object refills the first pool before it is
-        // destroyed.
-        instance.InitPool();
     }
     // Start is called before the first frame update
     void Start() {

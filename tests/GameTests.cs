@@ -48,6 +48,16 @@ public class GameTests
         audio.PlaySound("Blow");
         audio.StopAllAudio();
         Assert.DoesNotContain(audio.sounds.Concat(audio.music), s => s.source.isPlaying);
+
+        // The scene loaded again brings a copy, which goes while the first one stays.
+        var copy = new GameObject("AudioManager");
+        copy.SetActive(false);
+        AudioManager second = copy.AddComponent<AudioManager>();
+        second.sounds = second.music = new[] { new Sound { audioName = "Intro" } };
+        copy.SetActive(true);
+        Frames(1);
+        Assert.Same(audio, AudioManager.audioInstance);
+        Assert.True(second == null);
     }
 
     [Fact]
@@ -203,9 +213,11 @@ public class GameTests
         Frames(1);
         Assert.True(animator.GetBool("GotBlue"));
         Assert.True(cannon.blueSign.activeSelf);
-        Assert.Equal(199f / 200, cannon.blueImgSign.localScale.x);
+        Assert.Equal((200f - Time.deltaTime) / 200, cannon.blueImgSign.localScale.x);
 
-        Frames(199);
+        Frames(11990);
+        Assert.True(cannon.blueSign.activeSelf);
+        Frames(20);
         Assert.False(animator.GetBool("GotBlue"));
         Assert.False(cannon.blueSign.activeSelf);
     }
