@@ -59,7 +59,7 @@ public class AudioManager : MonoBehaviour
     {
         // Update reapplies g_value to every music source each frame. A music volume set any way
         // other than SetMusic lasts one frame at most.
-        g_value = (PlayerPrefs.GetFloat("Music", 0.5f));
+        g_value = PlayerPrefs.GetFloat("Music", 0.5f);
 
         // The sliders are optional, so scenes without settings UI leave them null.
         if (musicSlider != null)

@@ -104,7 +104,7 @@ public class Cannon : MonoBehaviour
         }
         // Lerping toward 1 at rate shootingSpeed means the bar nears full quickly at first and
         // then slows; the shot unlocks at 0.99.
-        fillamnt = Mathf.Lerp(fillamnt, 1f, (shootingSpeed) * Time.deltaTime);
+        fillamnt = Mathf.Lerp(fillamnt, 1f, shootingSpeed * Time.deltaTime);
         if (fillamnt >= .99f) {
             shootBtn.interactable = true;
             shootBtn.GetComponentInChildren<Text>().text = "Shoot";
@@ -195,7 +195,7 @@ public class Cannon : MonoBehaviour
     private void InitPool() {
         cannonList = new List<GameObject>();
         for (var i = 0; i < poolSize; i++) {
-            GameObject cannonClone = (GameObject)Instantiate(bulletPrefab);
+            GameObject cannonClone = Instantiate(bulletPrefab);
             cannonList.Add(cannonClone);
             cannonClone.SetActive(false);
         }
@@ -203,7 +203,7 @@ public class Cannon : MonoBehaviour
     public GameObject GetCannonFromPool(Vector3 pos, Quaternion rot) {
         // An empty pool grows by one instead of failing, so shots never run out.
         if (cannonList.Count <= 0) {
-            GameObject cannonClone = (GameObject)Instantiate(bulletPrefab);
+            GameObject cannonClone = Instantiate(bulletPrefab);
             cannonList.Add(cannonClone);
         }
         // Takes from the end so removal does not shift the other entries.
@@ -220,7 +220,7 @@ public class Cannon : MonoBehaviour
         // its slot so the pool size holds.
         if (go.transform.childCount > 0) {
             go.SetActive(false);
-            GameObject cannonClone = (GameObject)Instantiate(bulletPrefab);
+            GameObject cannonClone = Instantiate(bulletPrefab);
             cannonList.Add(cannonClone);
             cannonClone.SetActive(false);
         }

@@ -25,7 +25,7 @@ public class CannonPool : MonoBehaviour {
     private void InitPool() {
         cannonList = new List<GameObject>();
         for (var i = 0; i < poolSize; i++) {
-            GameObject cannonClone = (GameObject)Instantiate(bigCannonPrefab);
+            GameObject cannonClone = Instantiate(bigCannonPrefab);
             cannonList.Add(cannonClone);
             cannonClone.SetActive(false);
         }
