@@ -6,7 +6,7 @@ public class AudioManager : MonoBehaviour
 {
     public Slider musicSlider;
     public Slider soundSlider;
-    float g_value;
+    float musicValue;
 
     public static AudioManager audioInstance;
     public Sound[] sounds;
@@ -57,9 +57,9 @@ public class AudioManager : MonoBehaviour
 
     void Start()
     {
-        // Update reapplies g_value to every music source each frame. A music volume set any way
+        // Update reapplies musicValue to every music source each frame. A music volume set any way
         // other than SetMusic lasts one frame at most.
-        g_value = PlayerPrefs.GetFloat("Music", 0.5f);
+        musicValue = PlayerPrefs.GetFloat("Music", 0.5f);
 
         // The sliders are optional, so scenes without settings UI leave them null.
         if (musicSlider != null)
@@ -81,7 +81,7 @@ public class AudioManager : MonoBehaviour
     {
         foreach(Sound m in music)
         {
-            m.source.volume = g_value;
+            m.source.volume = musicValue;
         }
     }
 
@@ -143,8 +143,8 @@ public class AudioManager : MonoBehaviour
     }
     public void SetMusic(float value)
     {
-        // Also stored in g_value so Update keeps this level.
-        g_value = value;
+        // Also stored in musicValue so Update keeps this level.
+        musicValue = value;
         PlayerPrefs.SetFloat("Music", value);
 
         foreach(Sound m in music)

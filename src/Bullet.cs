@@ -45,9 +45,9 @@ public class Bullet : MonoBehaviour
             {
                 AudioManager.audioInstance.PlaySound("Blow");
             }
-            GameObject ball = Instantiate(explodePrefab, transform.position, transform.rotation);
+            GameObject explosion = Instantiate(explodePrefab, transform.position, transform.rotation);
             // The explosion is removed after 1.2 seconds.
-            Destroy(ball, 1.2f);
+            Destroy(explosion, 1.2f);
             if (transform.childCount > 0)
             {
                 gameObject.SetActive(false);

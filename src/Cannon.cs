@@ -140,10 +140,10 @@ public class Cannon : MonoBehaviour
             }
             // The flash is parented to the arrowhead so it follows the aim, and removed after 0.2
             // seconds.
-            Transform temp = Instantiate(muzzlePrefab, arrowhead.position, arrowhead.rotation);
-            temp.SetParent(arrowhead);
-            temp.localScale = new Vector3(-.8f, .15f, 1f);
-            Destroy(temp.gameObject, .2F);
+            Transform muzzleFlash = Instantiate(muzzlePrefab, arrowhead.position, arrowhead.rotation);
+            muzzleFlash.SetParent(arrowhead);
+            muzzleFlash.localScale = new Vector3(-.8f, .15f, 1f);
+            Destroy(muzzleFlash.gameObject, .2F);
 
             // The offset of -1 on Z places the projectile in front of the cannon in depth.
             GameObject cannonBall = GetCannonFromPool(transform.position + bulletPos, transform.rotation);
